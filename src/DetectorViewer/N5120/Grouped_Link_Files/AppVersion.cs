@@ -1,0 +1,8 @@
+namespace Agilent.BasebandStudio.N5103
+{
+	class AppVersion
+	{
+		public const string Version = "1.3.6.0";
+		public AppVersion()	{}
+	}
+}
