@@ -369,7 +369,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 			}
 			catch (Exception e)
 			{
-				if (e is XmlException && e.Message.IndexOf("data at the root level is invalid")>=0)
+				if (e is XmlException && e.Message.IndexOf("data at the root level is invalid", StringComparison.OrdinalIgnoreCase)>=0)
 					throw new Exception(filename+" is an invalid Settings File");
 				else
 					throw e;

@@ -131,7 +131,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 			if(numberUmtsFrames < 2)
 				throw new ArgumentOutOfRangeException("The number of UMTS frames must be in the range of [2,8]");
 			_c.CaptureNumberUmtsFrames = (ushort)numberUmtsFrames;
-			if(receiveTrigger == CmUplinkTriggerModeOption.EventTriggerMode)
+			if(receiveTrigger == CmUplinkTriggerModeOption.PatternSearch)
 				_c.CaptureTriggerMode = N5103.CAndM.CmUplinkTriggerModeOption.EventTriggerMode;
 			else
 				_c.CaptureTriggerMode = N5103.CAndM.CmUplinkTriggerModeOption.ImmediateTriggerMode;
@@ -146,7 +146,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 			if(numberUmtsFrames < 2)
 				throw new ArgumentOutOfRangeException("The number of UMTS frames must be in the range of [2,8]");
 			_c.CaptureNumberUmtsFrames = (ushort)numberUmtsFrames;
-			if(receiveTrigger == CmUplinkTriggerModeOption.EventTriggerMode)
+			if(receiveTrigger == CmUplinkTriggerModeOption.PatternSearch)
 				_c.CaptureTriggerMode = N5103.CAndM.CmUplinkTriggerModeOption.EventTriggerMode;
 			else
 				_c.CaptureTriggerMode = N5103.CAndM.CmUplinkTriggerModeOption.ImmediateTriggerMode;

@@ -1,3 +1,5 @@
+[assembly: System.Reflection.AssemblyVersion(Agilent.BasebandStudio.N5103.AppVersion.Version)]
+
 namespace Agilent.BasebandStudio.N5103
 {
 	class AppVersion

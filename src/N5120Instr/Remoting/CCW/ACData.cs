@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
-using Agilent.BasebandStudio.N5120.Internal.FrameBuilder;
-using Agilent.BasebandStudio.N5120.Internal.BER;
 
 
 

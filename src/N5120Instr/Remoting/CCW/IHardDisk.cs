@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
-using Agilent.BasebandStudio.N5120.Internal.Uplink;
 
 namespace Agilent.BasebandStudio.N5120.Remoting.CCW
 {

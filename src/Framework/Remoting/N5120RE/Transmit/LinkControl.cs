@@ -7,7 +7,6 @@ using Agilent.BasebandStudio.N5120.Remoting.CCW;
 
 using Hw = Agilent.BasebandStudio.N5103.Hardware;
 using Link = Agilent.BasebandStudio.N5103.Link;
-using Cpri = Agilent.BasebandStudio.N5103.Cpri;
 using Agilent.BasebandStudio.N5103.Link;
 
 namespace Agilent.BasebandStudio.N5120.Remoting
