@@ -175,14 +175,21 @@ namespace Agilent.BasebandStudio.N5103
 				foreach (PropertyInfo p in Settings(parts[i]))
 				{
 					XmlAttribute a = settings.ChildNodes[i].Attributes[p.Name];
-					if (a == null)
-						continue;
-					string[] waveform = a.Value.Split(new char[] { ':' }, 2);
-					object value = p.PropertyType.IsEnum ? Enum.Parse(p.PropertyType, a.Value)
-						: p.PropertyType != typeof(WaveformData) ? Convert.ChangeType(a.Value, p.PropertyType, CultureInfo.InvariantCulture)
-						: waveform[0] == typeof(WcdmaWaveform).Name ? new WcdmaWaveform(waveform[1]) : (object)new BinWaveform(waveform[1]);
-					p.SetValue(parts[i], value, null);
+					if (a != null)
+						p.SetValue(parts[i], Parse(p.PropertyType, a.Value), null);
 				}
+		}
+
+		private static object Parse(Type type, string value)
+		{
+			if (type.IsEnum)
+				return Enum.Parse(type, value);
+			if (type != typeof(WaveformData))
+				return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+			string[] waveform = value.Split(new char[] { ':' }, 2);
+			if (waveform[0] == typeof(WcdmaWaveform).Name)
+				return new WcdmaWaveform(waveform[1]);
+			return new BinWaveform(waveform[1]);
 		}
 
 		// Everything that holds settings, in a fixed order.

@@ -200,17 +200,19 @@ namespace Agilent.BasebandStudio.N5103.Marker
 		// markerId 0 is marker 1, 1 is marker 2. One chip is the marker clock's resolution.
 		public uint GetOffsetUncertainty(int markerId) { return 1; }
 
-		// The offset stays within one period of the marker's event.
+		// The offset stays within one period of the marker's event: a basic frame, a hyperframe of 256 basic
+		// frames, or else a UMTS frame of 150 hyperframes.
 		public uint GetMaxLimitOffset(int markerId)
 		{
+			uint period = 150 * 256;
 			switch (markerId == 0 ? Marker1Event : Marker2Event)
 			{
 				case MarkerEventType.DlBasicFrameSync:
-				case MarkerEventType.UlBasicFrameSync: return 1 - 1;
+				case MarkerEventType.UlBasicFrameSync: period = 1; break;
 				case MarkerEventType.DlHyperFrame:
-				case MarkerEventType.UlHyperFrame: return 256 - 1;
-				default: return 150 * 256 - 1;
+				case MarkerEventType.UlHyperFrame: period = 256; break;
 			}
+			return period - 1;
 		}
 	}
 }
