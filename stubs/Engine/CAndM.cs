@@ -121,7 +121,7 @@ namespace Agilent.BasebandStudio.N5103.CAndM
 						return;
 					_armed = 0;
 				}
-				Raise(CAndMReceiveIncompleteTimedOut);
+				CAndMReceiveIncompleteTimedOut?.Invoke(this, EventArgs.Empty);
 			});
 		}
 
@@ -133,7 +133,7 @@ namespace Agilent.BasebandStudio.N5103.CAndM
 			After(10 * frames.Count, delegate
 			{
 				IsProcessing = false;
-				Raise(OnCAndMSendCompleted);
+				OnCAndMSendCompleted?.Invoke(this, EventArgs.Empty);
 				Echo(frames);
 			});
 		}
@@ -163,16 +163,10 @@ namespace Agilent.BasebandStudio.N5103.CAndM
 			try { File.WriteAllLines(CaptureFilename, captured.ToArray()); }
 			catch (Exception)
 			{
-				Raise(CAndMReceiveIncompleteTimedOut);
+				CAndMReceiveIncompleteTimedOut?.Invoke(this, EventArgs.Empty);
 				return;
 			}
-			Raise(OnCAndMReceiveCompleted);
-		}
-
-		private void Raise(Delegate handler)
-		{
-			if (handler != null)
-				handler.DynamicInvoke(this, EventArgs.Empty);
+			OnCAndMReceiveCompleted?.Invoke(this, EventArgs.Empty);
 		}
 	}
 }

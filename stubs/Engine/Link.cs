@@ -99,9 +99,7 @@ namespace Agilent.BasebandStudio.N5103.Link
 		{
 			LinkSetupState prev = CurrentState;
 			CurrentState = state;
-			LinkStateChangedHandler h = OnLinkStateChanged;
-			if (h != null)
-				h(this, new LinkStateEventArgs(prev, state));
+			OnLinkStateChanged?.Invoke(this, new LinkStateEventArgs(prev, state));
 		}
 
 		public LinkType LinkType { get; set; }

@@ -158,9 +158,7 @@ namespace Agilent.BasebandStudio.Runtime
 
 		internal void Post(MessageType type, string text)
 		{
-			ModelChangedHandler h = OnModelChanged;
-			if (h != null)
-				h(this, new RuntimeC.MessagePostedEventArgs(new Message(type, text)));
+			OnModelChanged?.Invoke(this, new RuntimeC.MessagePostedEventArgs(new Message(type, text)));
 		}
 	}
 }

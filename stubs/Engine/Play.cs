@@ -86,9 +86,7 @@ namespace Agilent.BasebandStudio.N5103.Downlink
 
 		internal void Completed()
 		{
-			DLCompletedHandler h = OnDLCompleted;
-			if (h != null)
-				h(this, EventArgs.Empty);
+			OnDLCompleted?.Invoke(this, EventArgs.Empty);
 		}
 	}
 }
@@ -137,9 +135,7 @@ namespace Agilent.BasebandStudio.N5103.Uplink
 			else if (DestinationType == DestinationTypeEnum.Ber)
 				_ber.StartBerMeasurement();
 
-			UplinkCaptureCompleteHandler h = OnULCaptureCompleteEvent;
-			if (h != null)
-				h(this, EventArgs.Empty);
+			OnULCaptureCompleteEvent?.Invoke(this, EventArgs.Empty);
 		}
 	}
 }
@@ -244,9 +240,7 @@ namespace Agilent.BasebandStudio.N5103.TimingMeasurement
 		// On the simulated link both triggers fire at once: what is measured is the delay between them, in seconds.
 		internal void Measure()
 		{
-			TMCompletedHandler h = OnTMCompleted;
-			if (h != null)
-				h(this, new TMCompletedEventArgs(((double)StopTriggerDelay - StartTriggerDelay) / ClockHz));
+			OnTMCompleted?.Invoke(this, new TMCompletedEventArgs(((double)StopTriggerDelay - StartTriggerDelay) / ClockHz));
 		}
 	}
 }
