@@ -30,6 +30,8 @@ namespace Agilent.BasebandStudio.N5120.Remoting.Tests
 				bool state = rt.DownlinkOpState;
 				rt.DownlinkOpState = !state;
 				Assert.Equal(!state, rt.DownlinkOpState);
+				rt = client.GetApplicationInterface("127.0.0.1", port);
+				Assert.Equal(!state, rt.DownlinkOpState);
 
 				HashSet<string> seen = new HashSet<string>();
 				RETestEventHelper events = client.GetApplicationEventHelper();

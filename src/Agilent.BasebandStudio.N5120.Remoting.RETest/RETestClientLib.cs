@@ -77,13 +77,15 @@ namespace Agilent.BasebandStudio.N5120.Remoting
         /// <returns>The remote RE Test object.</returns>
         public RETest GetApplicationInterface(string hostName, int portNumber)
 		{
-			// Register a client channel that passes only the portnumber argument 
+			// Register a client channel that passes the portnumber argument 
 			// because it has no fixed port. The CLR will pick the next available port.
+			// An empty name lets a second call register another channel to reconnect.
 			BinaryServerFormatterSinkProvider serverSinkProvider = new BinaryServerFormatterSinkProvider();
 			serverSinkProvider.TypeFilterLevel = TypeFilterLevel.Full;
 			BinaryClientFormatterSinkProvider clientSinkProvider = new BinaryClientFormatterSinkProvider();
 			IDictionary props = new Hashtable();
 			props["port"] = 0;
+			props["name"] = "";
 			_channel = new TcpChannel(props, clientSinkProvider, serverSinkProvider);
             ChannelServices.RegisterChannel(_channel);
 	
