@@ -797,10 +797,11 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 			if (e is MessagePostedEventArgs)
 			{
 				N5103.CommonUtilities.Message message = (e as MessagePostedEventArgs).GetMessage();
-				if (h != null)
+				MessageReportedEventHandler subscribers = h;
+				if (subscribers != null)
 				{
 					MessageReportedEventArgs args = new MessageReportedEventArgs(message);
-					foreach (MessageReportedEventHandler handler in h.GetInvocationList())
+					foreach (MessageReportedEventHandler handler in subscribers.GetInvocationList())
 					{
 						try
 						{
@@ -810,7 +811,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 						{
 							Console.WriteLine(ex.Message);
 							Console.WriteLine("Remove delegate:" + handler);
-							h -= handler;
+							HiddenMessageReported -= handler;
 						}
 					}
 				}
@@ -828,7 +829,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 			{ 
 				Console.WriteLine(ex.Message);
 				Console.WriteLine("Remove delegate:" + client);
-				h -= client; 
+				HiddenMessageReported -= client; 
 			}
 		}
 		#endregion

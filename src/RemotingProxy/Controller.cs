@@ -212,9 +212,10 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 
         private void OnTMCompleted(object sender, N5103.TimingMeasurement.TMCompletedEventArgs e)
         {
-            if (HiddenTMCompleted != null)
+            TMCompletedEventHandler subscribers = HiddenTMCompleted;
+            if (subscribers != null)
             {
-                Delegate[] invkList = HiddenTMCompleted.GetInvocationList();
+                Delegate[] invkList = subscribers.GetInvocationList();
                 foreach (Delegate singleCast in invkList)
                 {
                     try
@@ -507,65 +508,73 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 
         public void OnMessageReported(object sender, MessageReportedEventArgs e)
         {
-            if (MessageReported != null)
+            MessageReportedEventHandler subscribers = MessageReported;
+            if (subscribers != null)
             {
-                MessageReported(sender, e);
+                subscribers(sender, e);
             }
         }
 
         public void OnTMCompleted(object sender, TMCompletedEventArgs e)
         {
-            if (TMCompleted != null)
+            TMCompletedEventHandler subscribers = TMCompleted;
+            if (subscribers != null)
             {
-                TMCompleted(sender, e);
+                subscribers(sender, e);
             }
         }
 
         public void OnULCompleted(object sender, EventArgs e)
         {
-            if (ULCompleted != null)
+            ULCompletedEventHandler subscribers = ULCompleted;
+            if (subscribers != null)
             {
-                ULCompleted(sender, e);
+                subscribers(sender, e);
             }
         }
 
         public void OnCMReceiveCompleted(object sender, EventArgs e)
         {
-            if (CMReceiveCompleted != null)
+            CMReceiveCompletedEventHandler subscribers = CMReceiveCompleted;
+            if (subscribers != null)
             {
-                CMReceiveCompleted(sender, e);
+                subscribers(sender, e);
             }
         }
 
         public void OnCMReceiveIncompleteTimeOut(object sender, EventArgs e)
         {
-            if (CMReceiveIncompleteTimedOut != null)
+            CMReceiveIncompleteTimedOutEventHandler subscribers = CMReceiveIncompleteTimedOut;
+            if (subscribers != null)
             {
-                CMReceiveIncompleteTimedOut(sender, e);
+                subscribers(sender, e);
             }
         }
 
         public void OnCMSendCompleted(object sender, EventArgs e)
         {
-            if (CMSendCompleted != null)
+            CMSendCompletedEventHandler subscribers = CMSendCompleted;
+            if (subscribers != null)
             {
-                CMSendCompleted(sender, e);
+                subscribers(sender, e);
             }
         }
 
         public void OnLinkStateChanged(object sender, LinkStateChangedEventArgs e)
         {
-            if (LinkStateChanged != null)
+            LinkStateChangedEventHandler subscribers = LinkStateChanged;
+            if (subscribers != null)
             {
-                LinkStateChanged(sender, e);
+                subscribers(sender, e);
             }
         }
 
         public void OnDLCompleted(object sender, EventArgs e)
         {
-            if (DLCompleted != null)
+            DLCompletedEventHandler subscribers = DLCompleted;
+            if (subscribers != null)
             {
-                DLCompleted(sender, e);
+                subscribers(sender, e);
             }
         }
         #endregion Public Methods	

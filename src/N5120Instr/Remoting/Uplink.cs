@@ -43,9 +43,10 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 		{
 			// Raise "UplCaptureComplete event to top-level clients(CCW clients) subscribed.
 			// NOTE: ULComplete event is needed only for CCW.
-			if(ulCompleted!=null)
+			ULCompletedEventHandler subscribers=ulCompleted;
+			if(subscribers!=null)
 			{
-				Delegate[] handlers=ulCompleted.GetInvocationList();
+				Delegate[] handlers=subscribers.GetInvocationList();
 				foreach(Delegate handler in handlers)
 				{
 					try {
@@ -56,7 +57,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 					}
 					catch( Exception ){
 						Console.WriteLine("Remove delegate:"+handler);
-						ulCompleted-=(handler as ULCompletedEventHandler);
+						HiddenULCompleted-=(handler as ULCompletedEventHandler);
 					}
 				}
 			}

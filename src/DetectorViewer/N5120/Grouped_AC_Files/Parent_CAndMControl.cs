@@ -23,9 +23,10 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 		public event CMSendCompletedEventHandler HiddenCMSendCompleted; 
 		
 		private void OnCMSendComplete(object sender, EventArgs e){
-			if(HiddenCMSendCompleted == null)
+			CMSendCompletedEventHandler subscribers = HiddenCMSendCompleted;
+			if(subscribers == null)
 				return;
-			Delegate[] handlers = HiddenCMSendCompleted.GetInvocationList();
+			Delegate[] handlers = subscribers.GetInvocationList();
 			foreach(Delegate method in handlers){
 				try{
 					method.Method.Invoke(method.Target, new object[]{sender, e});}
@@ -39,9 +40,10 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 		public event CMReceiveCompletedEventHandler HiddenCMReceiveCompleted; 
 		
 		private void OnCMReceiveComplete(object sender, EventArgs e){
-			if(HiddenCMReceiveCompleted == null)
+			CMReceiveCompletedEventHandler subscribers = HiddenCMReceiveCompleted;
+			if(subscribers == null)
 				return;
-			Delegate[] handlers = HiddenCMReceiveCompleted.GetInvocationList();
+			Delegate[] handlers = subscribers.GetInvocationList();
 			foreach(Delegate method in handlers){
 				try{
 					method.Method.Invoke(method.Target, new object[]{sender, e});}
@@ -56,9 +58,10 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 		public event CMReceiveIncompleteTimedOutEventHandler HiddenCMReceiveIncompleteTimedOut; 
 		
 		private void OnCMReceiveIncompleteTimedOut(object sender, EventArgs e){
-			if(HiddenCMReceiveIncompleteTimedOut == null)
+			CMReceiveIncompleteTimedOutEventHandler subscribers = HiddenCMReceiveIncompleteTimedOut;
+			if(subscribers == null)
 				return;
-			Delegate[] handlers = HiddenCMReceiveIncompleteTimedOut.GetInvocationList();
+			Delegate[] handlers = subscribers.GetInvocationList();
 			foreach(Delegate method in handlers){
 				try{
 					method.Method.Invoke(method.Target, new object[]{sender, e});}

@@ -27,9 +27,10 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 		public event Agilent.BasebandStudio.N5120.Remoting.DLCompletedEventHandler HiddenDLCompleted; 
 		
 		private void OnDLCompleted(object sender, EventArgs e){
-			if(HiddenDLCompleted == null)
+			DLCompletedEventHandler subscribers = HiddenDLCompleted;
+			if(subscribers == null)
 				return;
-			Delegate[] handlers = HiddenDLCompleted.GetInvocationList();
+			Delegate[] handlers = subscribers.GetInvocationList();
 			foreach(Delegate method in handlers){
 				try{
 					method.Method.Invoke(method.Target, new object[]{sender, e});}

@@ -26,14 +26,15 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 
         private void OnLinkStateChanged(object sender, LinkStateEventArgs e)
         {
-            if(g != null)
+            LinkStateChangedEventHandler subscribers = g;
+            if(subscribers != null)
             {
                 LinkSetupState prevState = ConvertLinkState(e.GetPrevState());
                 LinkSetupState curState = ConvertLinkState(e.GetCurState());
 
                 LinkStateChangedEventArgs eventargs = new LinkStateChangedEventArgs(prevState, curState);
 
-                foreach (Delegate handle in g.GetInvocationList())
+                foreach (Delegate handle in subscribers.GetInvocationList())
                 {
                     LinkStateChangedEventHandler handler = (LinkStateChangedEventHandler)handle;
 
