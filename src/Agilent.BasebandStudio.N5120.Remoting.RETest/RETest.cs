@@ -357,6 +357,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 				}
 
 				//Deserialize
+				if (reader==null) return; //no component settings to import
 				reader.MoveToContent();
 				if (reader.HasAttributes)
 				{

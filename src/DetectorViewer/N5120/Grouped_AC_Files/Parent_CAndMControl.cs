@@ -131,7 +131,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 		
 		public void CAndMReceiveImmediate(string outputFilename, short numberUmtsFrames, CmUplinkTriggerModeOption receiveTrigger){
 			_c.CaptureFilename = outputFilename;
-			if(numberUmtsFrames < 2)
+			if(numberUmtsFrames < 2 || numberUmtsFrames > 8)
 				throw new ArgumentOutOfRangeException("The number of UMTS frames must be in the range of [2,8]");
 			_c.CaptureNumberUmtsFrames = (ushort)numberUmtsFrames;
 			if(receiveTrigger == CmUplinkTriggerModeOption.PatternSearch)
@@ -146,7 +146,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 		
 		public void CAndMReceiveAfterSend(string outputFilename, short numberUmtsFrames, CmUplinkTriggerModeOption receiveTrigger){
 			_c.CaptureFilename = outputFilename;
-			if(numberUmtsFrames < 2)
+			if(numberUmtsFrames < 2 || numberUmtsFrames > 8)
 				throw new ArgumentOutOfRangeException("The number of UMTS frames must be in the range of [2,8]");
 			_c.CaptureNumberUmtsFrames = (ushort)numberUmtsFrames;
 			if(receiveTrigger == CmUplinkTriggerModeOption.PatternSearch)
