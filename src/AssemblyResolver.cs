@@ -20,13 +20,12 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 
 		private static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
 		{
-			Assembly assm = Assembly.GetCallingAssembly();
-			Assembly[] aNames = AppDomain.CurrentDomain.GetAssemblies();
-			foreach (Assembly n in aNames)
+			Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+			foreach (Assembly assembly in assemblies)
 			{
-				if (n.FullName == args.Name)
+				if (assembly.FullName == args.Name)
 				{
-					return n;
+					return assembly;
 				}
 			}
 			return null;

@@ -26,7 +26,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 
         private void OnLinkStateChanged(object sender, LinkStateEventArgs e)
         {
-            LinkStateChangedEventHandler subscribers = g;
+            LinkStateChangedEventHandler subscribers = _linkStateChanged;
             if(subscribers != null)
             {
                 LinkSetupState prevState = ConvertLinkState(e.GetPrevState());
@@ -547,19 +547,19 @@ namespace Agilent.BasebandStudio.N5120.Remoting
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                g = (LinkStateChangedEventHandler)Delegate.Combine(g, value);
+                _linkStateChanged = (LinkStateChangedEventHandler)Delegate.Combine(_linkStateChanged, value);
             }
 
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                g = (LinkStateChangedEventHandler)Delegate.Remove(g, value);
+                _linkStateChanged = (LinkStateChangedEventHandler)Delegate.Remove(_linkStateChanged, value);
             }
         }
         
         private Link.LinkController _c;
         private SfpModule[] _sfps;
-        private LinkStateChangedEventHandler g;
+        private LinkStateChangedEventHandler _linkStateChanged;
     }
 
     [Guid("A0CC0BAE-3D67-4d29-83FC-8F3E51762B9F")]

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using Agilent.BasebandStudio.N5120.Remoting.CCW;
 
-using Mc = Agilent.BasebandStudio.N5103.Link.SerdesController;
 using Link = Agilent.BasebandStudio.N5103.Link;
 
 namespace Agilent.BasebandStudio.N5120.Remoting
@@ -12,7 +11,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting
     [ClassInterface(ClassInterfaceType.None)]
     public class Serdes : MarshalByRefObject, ISerdes
     {
-        internal Serdes(Mc c)
+        internal Serdes(Link.SerdesController c)
         {
             _c = c;
         }
@@ -64,6 +63,6 @@ namespace Agilent.BasebandStudio.N5120.Remoting
             return null;
         }
 
-        private Mc _c;
+        private Link.SerdesController _c;
     }
 }
