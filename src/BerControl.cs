@@ -40,8 +40,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 					break;}
 			return rc;}
 			set{
-				DpdchDataType t = value;
-				switch(t){
+				switch(value){
 					case DpdchDataType.RMC_12_2:
 						_c.DPDCHDataType = N5103.BER.DPDCHDataType.RMC_12_2;
 						break;
@@ -63,8 +62,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 					break;}
 			return t;}
 			set{
-				BerMeasurement t = value;
-				switch(t)
+				switch(value)
 					{
 				case BerMeasurement.Ber:
 					_c.MeasurementType = N5103.BER.MeasurementType.Ber;
@@ -97,8 +95,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 				}
 			return rc;}
 			set{
-				Channel t = value;
-				switch(t)
+				switch(value)
 					{
 				case Channel.Dpdch:
 					_c.TargetChannel = N5103.BER.TargetChannel.DPDCH;
@@ -142,8 +139,8 @@ namespace Agilent.BasebandStudio.N5120.Remoting {
 					rc = FrameSynchronizationMode.Manual;
 					break;}
 					return rc;}
-			set{FrameSynchronizationMode t = value;
-				switch(t){
+			set{
+				switch(value){
 					case FrameSynchronizationMode.Auto:
 						_c.FrameSynchronizationMode = N5103.BER.FrameSynchronizationMode.Auto;
 						break;

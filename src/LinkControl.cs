@@ -236,8 +236,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting
         {
             get 
             {
-                Hw.LinkSetupState state = _c.CurrentState;
-                return ConvertLinkState(state);
+                return ConvertLinkState(_c.CurrentState);
             }
         }
 

@@ -50,10 +50,7 @@ namespace Agilent.BasebandStudio.N5120.Remoting
 				foreach(Delegate handler in handlers)
 				{
 					try {
-						object[] arr = new object[2];
-						arr[0]=sender;
-						arr[1]=e;
-						handler.Method.Invoke(handler.Target, arr);
+						handler.Method.Invoke(handler.Target, new object[]{sender, e});
 					}
 					catch( Exception ){
 						Console.WriteLine("Remove delegate:"+handler);
